@@ -36,7 +36,7 @@ namespace UnityEngine
             RunInvokes();
             DestroyDying();
             Input.EndFrame();
-            if (SceneManagement.SceneManager.LoadPending()) StartPending();
+            if (SceneManagement.SceneManager.LoadPending()) Frame();
         }
 
         private static void StartPending()

@@ -70,6 +70,7 @@ public class MainMenuScript : MonoBehaviour
         if(!GameDataSaver.canGame()){
             return;
         }
+        GameDataSaver.GetMoney();
         GameDataSaver.SaveToJson();
         LevelController.LoadGame();
     }

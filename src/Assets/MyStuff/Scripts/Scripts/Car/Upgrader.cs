@@ -20,9 +20,9 @@ public class Upgrader : MonoBehaviour
         pm = GetComponent<PlayerMovement>();
         pm.SetPower(basePower + incrementPower * GameDataSaver.gameData.power);
         pm.handling = baseHandling + incrementHandling * GameDataSaver.gameData.handling;
-        pm.brakingPower = baseBraking + incrementBraking * GameDataSaver.gameData.handling;
+        pm.brakingPower = baseBraking + incrementBraking * GameDataSaver.gameData.braking;
 
         pl = GetComponent<PlayerLife>();
-        pl.SetDurability(baseDurability + incrementDurability * GameDataSaver.gameData.handling);
+        pl.SetDurability(baseDurability + incrementDurability * GameDataSaver.gameData.durability);
     }
 }

@@ -65,6 +65,7 @@ public class GameDataSaver : MonoBehaviour
 
     private void OnApplicationQuit()
     {
+        GetMoney();
         SaveToJson();
     }
 

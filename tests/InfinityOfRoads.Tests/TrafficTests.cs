@@ -1,0 +1,78 @@
+using UnityEngine;
+using Xunit;
+
+public class TrafficTests : GameTest
+{
+    private static TrafficCarMovement[] Cars => UnityEngine.Object.FindObjectsOfType<TrafficCarMovement>();
+
+    [Fact]
+    public void EnteringAPieceSpawnsTrafficOnFreeMarkersDrivingItsLanesWay()
+    {
+        GameDataSaver.gameData.difficulty = 1;
+        StartGame(quiet: false);
+        Run("wait 50");
+        Assert.Equal(3, Cars.Length);
+        Assert.Equal(1, TrafficSpawner.obstaclesSpawned);
+        foreach (TrafficCarMovement car in Cars)
+        {
+            Assert.Equal(Scenes.Lanes[car.currentLane - 1], car.transform.position.x);
+            Assert.Equal(car.currentLane <= 2, car.GetComponent<Rigidbody>().velocity.z > 0f);
+            Assert.Equal(car.currentLane <= 2 ? 0f : 180f, car.transform.rotation.eulerAngles.y, 1);
+        }
+        Run("wait 500");
+        Assert.True(TrafficSpawner.carsSpawned > 2);
+    }
+
+    [Fact]
+    public void ACarFollowsAndBrakesBehindAnotherThenChangesLaneWithBlinkers()
+    {
+        StartGame();
+        TrafficCarMovement front = PlaceCar(3, 100f), rear = PlaceCar(3, 20f);
+        front.forwardForce = 0.5f;
+        rear.forwardForce = 2f;
+        bool braked = false, blinked = false;
+        for (int i = 0; i < 600 && !blinked; i++)
+        {
+            Run("wait 1");
+            braked |= Get<Light[]>(rear, "brakeLights")[0].enabled;
+            blinked |= Get<Light[]>(rear, "rightBlinkers")[0].enabled || Get<Light[]>(rear, "leftBlinkers")[0].enabled;
+        }
+        Assert.True(braked);
+        Assert.Equal(0.5f, rear.forwardForce);
+        Assert.NotEqual(3, rear.currentLane);
+        Assert.True(blinked);
+    }
+
+    [Fact]
+    public void TheAnnihilatorRemovesTrafficAtThePiecesEnd()
+    {
+        StartGame();
+        PlaceCar(1, 180f);
+        Run("wait 50");
+        Assert.Contains("traffic 1,", Screen);
+        Run("wait 100");
+        Assert.Contains("traffic 0,", Screen);
+    }
+
+    [Fact]
+    public void LaneChangesKeepToTheRoadsDirections()
+    {
+        StartGame();
+        TrafficCarMovement car = PlaceCar(4, 100f), blocked = PlaceCar(1, 150f);
+        PlaceCar(2, 150f);
+        Static(typeof(TrafficCarMovement), "changeLaneCooldown", 0f);
+        Run("wait 1");
+        Call(car, "ChangeLane");
+        Call(blocked, "ChangeLane");
+        Assert.Equal((3, 1), (car.currentLane, blocked.currentLane));
+        LevelController.leftLaneDirection = false;
+        foreach (var (from, to) in new[] { (3, 4), (4, 3), (1, 2) })
+        {
+            car.currentLane = from;
+            Run("wait 1");
+            Call(car, "ChangeLane");
+            Assert.Equal(to, car.currentLane);
+        }
+        Static(typeof(TrafficCarMovement), "changeLaneCooldown", 10f);
+    }
+}

@@ -49,7 +49,8 @@ public class DrivingTests : GameTest
         Assert.InRange(Body.velocity.x, 9.9f, 10f);
         Assert.True(Player.transform.position.x > 8f);
         Assert.NotEqual(0f, Player.transform.Find("Car").rotation.eulerAngles.z);
-        Assert.NotEqual(0f, Player.transform.Find("FrontWheels").localRotation.eulerAngles.y);
+        Assert.True(Player.transform.Find("FrontWheels").right.z < -0.1f);
+        Assert.NotEqual(0f, Player.transform.Find("RearWheels").localRotation.eulerAngles.x);
         Assert.Equal(Player.transform.Find("CameraPosition").position.ToString(), Camera.main.transform.position.ToString());
         Run("drive 1 0 5");
         Assert.InRange(Body.velocity.x, -3f, 3f);

@@ -70,7 +70,10 @@ public class PlayTests : GameTest
         Run("drive 1 0 60");
         foreach (var (kind, message) in new[] { ("RepairPickUp", "Picked up +20 durability"), ("MultiplierPickUp", "Picked up +x2"), ("SpeedPickUp", "Picked up speed boost") })
         {
-            GameObject pickUp = Place(GameObject.Find(kind) ?? Scenes.PickUp(kind, kind.Replace("PickUp", "").ToLower()), Scenes.Lanes[1], Player.transform.position.z + 30f);
+            GameObject pickUp = Place(Scenes.PickUp(kind, kind.Replace("PickUp", "").ToLower()), Scenes.Lanes[1], Player.transform.position.z + 60f);
+            Run("drive 1 0 5");
+            Assert.NotEqual(0.3f, pickUp.transform.position.y);
+            Assert.True(pickUp.transform.forward.z < -0.9f);
             DriveUntilGone(pickUp);
             Assert.Contains("Message1: " + message, Screen);
         }

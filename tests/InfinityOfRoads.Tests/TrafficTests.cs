@@ -30,17 +30,18 @@ public class TrafficTests : GameTest
         TrafficCarMovement front = PlaceCar(3, 100f), rear = PlaceCar(3, 20f);
         front.forwardForce = 0.5f;
         rear.forwardForce = 2f;
-        bool braked = false, blinked = false;
-        for (int i = 0; i < 600 && !blinked; i++)
+        bool braked = false, blinked = false, dimmed = false;
+        for (int i = 0; i < 600 && !(blinked && dimmed); i++)
         {
             Run("wait 1");
-            braked |= Get<Light[]>(rear, "brakeLights")[0].enabled;
-            blinked |= Get<Light[]>(rear, "rightBlinkers")[0].enabled || Get<Light[]>(rear, "leftBlinkers")[0].enabled;
+            braked |= Get<Light[]>(rear, "brakeLights")[0].enabled && rear.forwardForce == 0.5f;
+            Light blinker = Get<Light[]>(rear, rear.currentLane == 4 ? "leftBlinkers" : "rightBlinkers")[0];
+            blinked |= blinker.enabled && blinker.intensity == 1f;
+            dimmed |= blinker.enabled && blinker.intensity == 0f;
         }
         Assert.True(braked);
-        Assert.Equal(0.5f, rear.forwardForce);
         Assert.NotEqual(3, rear.currentLane);
-        Assert.True(blinked);
+        Assert.True(blinked && dimmed);
     }
 
     [Fact]

@@ -153,6 +153,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) => random = new System.Random(seed);
         public static int Range(int minInclusive, int maxExclusive) => minInclusive < maxExclusive ? random.Next(minInclusive, maxExclusive) : minInclusive;
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + random.NextInt64(0, (1 << 24) + 1) / (float)(1 << 24) * (maxInclusive - minInclusive);
     }
 }

@@ -30,9 +30,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public static GameObject Instantiate(GameObject original) =>
-            Instantiate(original, original.transform.position, original.transform.rotation);
-
         public static T[] FindObjectsOfType<T>() where T : Component
         {
             var found = new List<T>();
@@ -207,9 +204,14 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
             parent?.children.Remove(this);
             parent = newParent;
             newParent?.children.Add(this);
+            if (!worldPositionStays) return;
+            position = worldPosition;
+            rotation = worldRotation;
         }
 
         public Vector3 position

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, VelocityChange }
 
     public class Rigidbody : Component
     {
@@ -28,13 +28,12 @@ namespace UnityEngine
             {
                 case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
                 default: velocity += force; break;
             }
         }
     }
 
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         public bool isTrigger;
         public bool enabled { get => enabledState; set => enabledState = value; }
@@ -53,7 +52,7 @@ namespace UnityEngine
             }
         }
 
-        internal virtual (Vector3 min, Vector3 max) Bounds => (transform.position, transform.position);
+        internal abstract (Vector3 min, Vector3 max) Bounds { get; }
     }
 
     public class BoxCollider : Collider
@@ -87,7 +86,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const float gravity = -9.81f;
+        private const float Gravity = -9.81f;
         private const int IgnoreRaycastLayer = 2;
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
@@ -149,17 +148,17 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             body.velocity *= Math.Max(0f, 1f - body.drag * dt);
-            if (body.useGravity) body.velocity.y += gravity * dt;
+            if (body.useGravity) body.velocity.y += Gravity * dt;
             var own = colliders.FindAll(c => !c.isTrigger && c.attachedRigidbody == body);
             float before = Bottom(own);
             body.position += body.velocity * dt;
             float after = Bottom(own);
             float rest = float.NegativeInfinity;
-            foreach (Collider own1 in own)
+            foreach (Collider part in own)
                 foreach (Collider s in statics)
                 {
                     var (smin, smax) = s.Bounds;
-                    var (omin, omax) = own1.Bounds;
+                    var (omin, omax) = part.Bounds;
                     bool below = omin.x < smax.x && smin.x < omax.x && omin.z < smax.z && smin.z < omax.z;
                     if (below && before >= smax.y - 0.001f && after < smax.y) rest = Math.Max(rest, smax.y);
                 }

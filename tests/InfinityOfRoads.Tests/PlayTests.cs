@@ -44,6 +44,8 @@ public class PlayTests : GameTest
         Assert.Contains("Message1: Destroyed traffic  +", Screen);
         Assert.InRange(Durability, 1, 250);
         Assert.True(Get<AudioSource>(Life, "impact1").isPlaying);
+        Assert.True(GameObject.Find("DurabilityBar").GetComponent<UnityEngine.UI.Image>().fillAmount < 0.9f);
+        Assert.NotEqual(0f, GameObject.Find("Durabilitymeter").transform.localRotation.eulerAngles.z);
         int durability = Durability;
         GameObject obstacle = Place(Scenes.Obstacle(), Scenes.Lanes[1], Player.transform.position.z + 40f);
         DriveUntilGone(obstacle);
@@ -138,6 +140,12 @@ public class PlayTests : GameTest
         Assert.Equal(0, LevelController.level);
         Run("press Pause", "click Menu");
         Assert.Contains("scene 0", Screen);
+        Application.Quit();
+        GameDataSaver.gameData = new GameData();
+        GameDataSaver.jsonRead = false;
+        Program.Start();
+        Run("click Play", "wait 1");
+        Assert.Contains("panels: GameUI\r", Screen.Replace("\n", "\r\n"));
     }
 
     [Fact]

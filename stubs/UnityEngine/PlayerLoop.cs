@@ -22,7 +22,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> dying = new List<GameObject>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        // One frame of 1/50 s: Starts, FixedUpdate and physics, Update, Invokes, destroys, a scene load.
+        // One frame of 1/50 s: Starts, FixedUpdate and physics, Update, Invokes, destroys, then a scene load
+        // that was asked for, whose first frame follows at once.
         public static void Frame()
         {
             Time.time += Time.deltaTime;

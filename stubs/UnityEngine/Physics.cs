@@ -106,12 +106,14 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider> colliders = ActiveColliders();
-            var statics = colliders.FindAll(c => !c.isTrigger && c.attachedRigidbody == null);
-            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
-                if (!body.isKinematic) Move(body, colliders, statics);
-
             var bodies = new Dictionary<Collider, Rigidbody>();
             foreach (Collider c in colliders) bodies[c] = c.attachedRigidbody;
+            var statics = colliders.FindAll(c => !c.isTrigger && bodies[c] == null);
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+                if (!body.isKinematic) Move(body, colliders.FindAll(c => !c.isTrigger && bodies[c] == body), statics);
+
+            var bounds = new Dictionary<Collider, (Vector3 min, Vector3 max)>();
+            foreach (Collider c in colliders) bounds[c] = c.Bounds;
             var now = new HashSet<(Collider, Collider)>();
             var events = new List<(string, Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -122,7 +124,7 @@ namespace UnityEngine
                     if (ra == rb) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !(ra != null && !ra.isKinematic) && !(rb != null && !rb.isKinematic)) continue;
-                    if (!Overlap(a.Bounds, b.Bounds)) continue;
+                    if (!Overlap(bounds[a], bounds[b])) continue;
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) events.Add((trigger ? "OnTriggerEnter" : "OnCollisionEnter", a, b));
                     else if (!trigger) events.Add(("OnCollisionStay", a, b));
@@ -144,12 +146,11 @@ namespace UnityEngine
 
         private static bool Dying(Collider c) => c.gameObject.dying || !c.gameObject.activeInHierarchy;
 
-        private static void Move(Rigidbody body, List<Collider> colliders, List<Collider> statics)
+        private static void Move(Rigidbody body, List<Collider> own, List<Collider> statics)
         {
             float dt = Time.fixedDeltaTime;
             body.velocity *= Math.Max(0f, 1f - body.drag * dt);
             if (body.useGravity) body.velocity.y += Gravity * dt;
-            var own = colliders.FindAll(c => !c.isTrigger && c.attachedRigidbody == body);
             float before = Bottom(own);
             body.position += body.velocity * dt;
             float after = Bottom(own);

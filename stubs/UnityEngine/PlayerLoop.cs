@@ -118,6 +118,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
+        // Game time since the active scene was loaded, stopped as Time.time is.
+        public static float timeSinceLevelLoad => time - levelLoadTime;
+        internal static float levelLoadTime;
         public static float timeScale = 1f;
         public static float fixedDeltaTime => 0.02f;
         public static float deltaTime => fixedDeltaTime * timeScale;
@@ -205,6 +208,7 @@ namespace UnityEngine.SceneManagement
             PlayerLoop.DestroyDying();
             active = pending;
             pending = -1;
+            Time.levelLoadTime = Time.time;
             builders[active]();
             return true;
         }

@@ -61,8 +61,8 @@ public abstract class GameTest : IDisposable
         Run("click Start", "wait 20");
     }
 
-    // From the menu into the game; with no traffic, obstacles nor pick-ups when quiet.
-    protected static void StartGame(bool quiet = true)
+    // From the menu, after menuFrames there, into the game; with no traffic, obstacles nor pick-ups when quiet.
+    protected static void StartGame(bool quiet = true, int menuFrames = 0)
     {
         GameDataSaver.gameData.tutorialed = true;
         if (quiet)
@@ -72,6 +72,7 @@ public abstract class GameTest : IDisposable
             TrafficSpawner.chanceOfCollectible = 0f;
         }
         Menu2();
+        if (menuFrames > 0) Run("wait " + menuFrames);
         Run("click Play", "wait 1");
     }
 

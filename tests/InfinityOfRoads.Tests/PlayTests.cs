@@ -89,7 +89,7 @@ public class PlayTests : GameTest
     public void AtZeroDurabilityTheGameOverPanelShowsTheScoreAndSavesTheEarnings()
     {
         GameDataSaver.gameData.money = 50;
-        StartGame();
+        StartGame(menuFrames: 500);
         Run("drive 1 0 100");
         PlaceCar(2, Player.transform.position.z + 60f, forward: false);
         Run("drive 1 0 60");
@@ -103,13 +103,15 @@ public class PlayTests : GameTest
         Assert.Contains("FinalScore: Score: " + score, Screen);
         Assert.Contains("Earned: $" + score / 10, Screen);
         Assert.Contains("ObjectsDestroyed: Objects Destroyed: 1", Screen);
-        Assert.Matches(@"Time: Time: \d\d:\d\d", Screen);
+        Assert.Contains("Time: Time: 00:04", Screen);
         Assert.Equal(50 + score / 10, Saved.money);
         Run("press Submit");
         Assert.Contains("panels: GameUI", Screen);
         Assert.Equal(1f, Time.timeScale);
         Life.dealDamage(500);
-        Run("wait 110", "press Cancel");
+        Run("wait 110");
+        Assert.Contains("Time: Time: 00:02", Screen);
+        Run("press Cancel");
         Assert.Contains("scene 0 | panels: Wallet, Menu2", Screen);
     }
 

@@ -128,7 +128,7 @@ public class PlayerLife : MonoBehaviour
         gameOverDrivingText.text = "Dangerous driving score: " + sc.destructionScore.ToString();
         gameOverObjectsDestroyedText.text = "Objects Destroyed: " + objectsDestroyed.ToString();
 
-        float timePlayingF = Time.time;
+        float timePlayingF = Time.timeSinceLevelLoad;
 
         int minutes = Mathf.FloorToInt(timePlayingF / 60);
         int seconds = Mathf.FloorToInt(timePlayingF % 60);

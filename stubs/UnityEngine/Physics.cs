@@ -108,7 +108,7 @@ namespace UnityEngine
             List<Collider> colliders = ActiveColliders();
             var bodies = new Dictionary<Collider, Rigidbody>();
             foreach (Collider c in colliders) bodies[c] = c.attachedRigidbody;
-            var statics = colliders.FindAll(c => !c.isTrigger && bodies[c] == null);
+            var statics = colliders.FindAll(c => !c.isTrigger && bodies[c] == null).ConvertAll(c => c.Bounds);
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
                 if (!body.isKinematic) Move(body, colliders.FindAll(c => !c.isTrigger && bodies[c] == body), statics);
 
@@ -146,7 +146,7 @@ namespace UnityEngine
 
         private static bool Dying(Collider c) => c.gameObject.dying || !c.gameObject.activeInHierarchy;
 
-        private static void Move(Rigidbody body, List<Collider> own, List<Collider> statics)
+        private static void Move(Rigidbody body, List<Collider> own, List<(Vector3 min, Vector3 max)> statics)
         {
             float dt = Time.fixedDeltaTime;
             body.velocity *= Math.Max(0f, 1f - body.drag * dt);
@@ -156,13 +156,14 @@ namespace UnityEngine
             float after = Bottom(own);
             float rest = float.NegativeInfinity;
             foreach (Collider part in own)
-                foreach (Collider s in statics)
+            {
+                var (omin, omax) = part.Bounds;
+                foreach (var (smin, smax) in statics)
                 {
-                    var (smin, smax) = s.Bounds;
-                    var (omin, omax) = part.Bounds;
                     bool below = omin.x < smax.x && smin.x < omax.x && omin.z < smax.z && smin.z < omax.z;
                     if (below && before >= smax.y - 0.001f && after < smax.y) rest = Math.Max(rest, smax.y);
                 }
+            }
             if (rest > float.NegativeInfinity)
             {
                 body.position += new Vector3(0, rest - after, 0);

@@ -75,16 +75,17 @@ namespace UnityEngine
 
         internal static void DestroyDying()
         {
+            if (dying.Count == 0) return;
             foreach (GameObject go in dying.ToArray())
             {
                 foreach (Component c in go.components)
                     if (c is MonoBehaviour b && b.enabled && go.activeInHierarchy) Send(b, "OnDisable");
                 go.destroyed = true;
                 GameObject.all.Remove(go);
-                behaviours.RemoveAll(b => b.gameObject == go);
-                invokes.RemoveAll(i => i.target.gameObject == go);
                 if (go.transform.parent != null && !go.transform.parent.gameObject.dying) go.transform.SetParent(null, false);
             }
+            behaviours.RemoveAll(b => b.gameObject.destroyed);
+            invokes.RemoveAll(i => i.target.gameObject.destroyed);
             dying.Clear();
         }
 

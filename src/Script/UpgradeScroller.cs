@@ -40,7 +40,7 @@ public class UpgradeScroller : MonoBehaviour
     public void Left(){
         sound.Play();
         if(current == 0 && loop){
-            current = boughtLevel + 1;
+            current = Mathf.Min(boughtLevel + 1, maxLevel - 1);
         }
         else if(current == 0){
             return;

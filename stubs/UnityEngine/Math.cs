@@ -136,6 +136,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) => Math.Abs(f);
+        public static int Min(int a, int b) => Math.Min(a, b);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);

@@ -29,7 +29,7 @@ public class RuleTests : GameTest
         power.Right();
         Assert.Equal(0, power.current);
         power.Left();
-        Assert.Equal(12, power.current);
+        Assert.Equal(11, power.current);
         power.SetBought(12);
         Assert.Equal(0, power.boughtLevel);
     }

@@ -305,6 +305,8 @@ public class TrafficCarMovement : MonoBehaviour
 
     void RandomLaneChange()
     {
+        canRandomLaneChange = true;
+
         if(Random.Range(0f,1f) < randomLaneChangeChance)
         {
             ChangeLane();

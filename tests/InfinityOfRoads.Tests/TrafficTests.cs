@@ -60,7 +60,7 @@ public class TrafficTests : GameTest
     {
         StartGame();
         TrafficCarMovement car = PlaceCar(4, 100f), blocked = PlaceCar(1, 150f);
-        PlaceCar(2, 150f);
+        PlaceCar(2, 160f);
         Static(typeof(TrafficCarMovement), "changeLaneCooldown", 0f);
         Run("wait 1");
         Call(car, "ChangeLane");
@@ -74,6 +74,15 @@ public class TrafficTests : GameTest
             Call(car, "ChangeLane");
             Assert.Equal(to, car.currentLane);
         }
+        Static(typeof(TrafficCarMovement), "randomLaneChangeChance", 1f);
+        int changes = 0;
+        for (int i = 0, lane = car.currentLane; i < 250; i++, lane = car.currentLane)
+        {
+            Run("wait 1");
+            if (car.currentLane != lane) changes++;
+        }
+        Assert.True(changes >= 2);
+        Static(typeof(TrafficCarMovement), "randomLaneChangeChance", 0.01f);
         Static(typeof(TrafficCarMovement), "changeLaneCooldown", 10f);
     }
 }

@@ -22,7 +22,6 @@ public class TrafficDestroyer : MonoBehaviour
     {
         if (collision.gameObject.CompareTag("Player"))
         {
-            TrafficDestroyer trafficDestroyer = this;
             CollisionSide collisionSide = GetComponent<CollisionSide>();
             PlayerLife playerLife = collision.gameObject.GetComponent<PlayerLife>();
 
@@ -34,7 +33,7 @@ public class TrafficDestroyer : MonoBehaviour
 
             float calculatedDamage = playerLife.GetDamage(rearVelocityChange, sideVelocityChange, collisionSide.side);
 
-            float trafficDamage = calculatedDamage * trafficDestroyer.damageMultiplier;
+            float trafficDamage = calculatedDamage * damageMultiplier;
 
             if (trafficDamage > 0)
             {
@@ -43,14 +42,13 @@ public class TrafficDestroyer : MonoBehaviour
 
             hit = true;
 
-            if (calculatedDamage * playerLife.damageToTrafficMultiplier > trafficDestroyer.damageToDestroy)
+            if (calculatedDamage * playerLife.damageToTrafficMultiplier > damageToDestroy)
             {
                 if (destroyed == true)
                     return;
 
                 GetComponent<TrafficCarMovement>().enabled = false;
-                GetComponent<TrafficDestroyer>().destroyed = true;
-                SelfDestruction(timeToDestroy);
+                destroyed = true;
                 SelfDestruction(timeToDestroy);
                 playerLife.DestroyTraffic(this);
             }
@@ -64,7 +62,7 @@ public class TrafficDestroyer : MonoBehaviour
                 playerLife.ScratchTraffic(this);
             }
 
-            trafficDestroyer.damageToDestroy -= calculatedDamage * playerLife.damageToTrafficMultiplier;
+            damageToDestroy -= calculatedDamage * playerLife.damageToTrafficMultiplier;
 
             collisionSide.InvokeResetCooldown();
         }

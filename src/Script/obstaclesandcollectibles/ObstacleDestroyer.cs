@@ -20,16 +20,16 @@ public class ObstacleDestroyer : MonoBehaviour
     public bool destroyed;
     // original position and rotation
     private Rigidbody rb;
-    private Quaternion currentRotation;
-    private Vector3 currentPosition;
+    private Quaternion originalRotation;
+    private Vector3 originalPosition;
 
     // Start is called before the first frame update
     void Start()
     {   
       rb = GetComponent<Rigidbody>();
       rb.isKinematic = false;
-      currentRotation = transform.rotation;
-      currentPosition = transform.position;
+      originalRotation = transform.rotation;
+      originalPosition = transform.position;
       rb.freezeRotation = true;
       Invoke("UnfreezeRotation", 1f);
     }
@@ -55,8 +55,8 @@ public class ObstacleDestroyer : MonoBehaviour
                     transform.right * Random.Range(-0.75f,0.75f) * jumpOnDestroy);
       }
       else{
-        transform.rotation = currentRotation;
-        transform.position = currentPosition;
+        transform.rotation = originalRotation;
+        transform.position = originalPosition;
         rb.velocity = new Vector3(0,0,0);
         rb.angularVelocity = new Vector3(0,0,0);
         rb.isKinematic = true;
@@ -77,12 +77,11 @@ public class ObstacleDestroyer : MonoBehaviour
       }
       if(collision.gameObject.CompareTag("Player")){
         rb.velocity = new Vector3(rb.velocity.x,0,rb.velocity.z);
-        ObstacleDestroyer od = this;
         CollisionSide cs = GetComponent<CollisionSide>();
         if(cs.onCooldown){
           return;
         }
-        if(od.destroyed){
+        if(destroyed){
           return;
         }
         PlayerLife pl = collision.gameObject.GetComponent<PlayerLife>();
@@ -92,14 +91,14 @@ public class ObstacleDestroyer : MonoBehaviour
         if(dealToSelf > maxDamage){
           dealToSelf = maxDamage;
         }
-        float dealToOther = dealToSelf * od.damageMultiplier;
+        float dealToOther = dealToSelf * damageMultiplier;
         pl.dealDamage((int)dealToOther);
-        if(dealToSelf * pl.damageToObstacleMultiplier > od.damageToDestroy){
-          od.Hit(true);
-          pl.DestroyObstacle(od);
+        if(dealToSelf * pl.damageToObstacleMultiplier > damageToDestroy){
+          Hit(true);
+          pl.DestroyObstacle(this);
         }
         else{
-          od.Hit(false);
+          Hit(false);
           damageToDestroy -= dealToSelf * pl.damageToObstacleMultiplier;
         }
         cs.InvokeResetCooldown();
@@ -112,8 +111,8 @@ public class ObstacleDestroyer : MonoBehaviour
     }
     public void OnCollisionStay(Collision collision) {
       if(collision.gameObject.CompareTag("Player") && !destroyed){
-        transform.rotation = currentRotation;
-        transform.position = currentPosition;
+        transform.rotation = originalRotation;
+        transform.position = originalPosition;
         rb.velocity = new Vector3(0,0,0);
         rb.angularVelocity = new Vector3(0,0,0);
       }

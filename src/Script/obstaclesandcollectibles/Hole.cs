@@ -15,9 +15,9 @@ public class Hole : MonoBehaviour
     {
         info = GameObject.FindGameObjectWithTag("Info").GetComponent<InfoBoard>();
     }
-    void OnTriggerEnter(Collider collision){
-        if(collision.gameObject.CompareTag("Player")){
-            Rigidbody rb = collision.gameObject.GetComponent<Rigidbody>();
+    void OnTriggerEnter(Collider other){
+        if(other.gameObject.CompareTag("Player")){
+            Rigidbody rb = other.gameObject.GetComponent<Rigidbody>();
             int damageToDeal;
             if(rb.velocity.z < minDamageSpeed){
                 damageToDeal = 0;
@@ -29,18 +29,18 @@ public class Hole : MonoBehaviour
                 damageToDeal = 0;
             }
             }
-            float newSpeed = rb.velocity.z - (((float)damageToDeal)/maxDamage * rb.velocity.z);
+            float newSpeed = rb.velocity.z - (damageToDeal/maxDamage * rb.velocity.z);
             if(newSpeed < 0){
                 newSpeed = 0;
             }
             rb.velocity = new Vector3(rb.velocity.x, rb.velocity.y, newSpeed);
-            collision.gameObject.GetComponent<PlayerLife>().dealDamage(damageToDeal);
-            Scorer player = collision.gameObject.GetComponent<Scorer>();
-            player.BaseScoreMultiplier += scoreMultiplierIncrease;
-            player.UpdateScoreMultiplier();
-            int addedScore = (int) (score * player.scoreMultiplier);
-            player.destructionScore += addedScore;
-            info.AddInfo("Ran over hole  +" + addedScore.ToString() + (player.isStreakSpeed? ("  +x" + scoreMultiplierIncrease.ToString()) : ""));
+            other.gameObject.GetComponent<PlayerLife>().dealDamage(damageToDeal);
+            Scorer scorer = other.gameObject.GetComponent<Scorer>();
+            scorer.BaseScoreMultiplier += scoreMultiplierIncrease;
+            scorer.UpdateScoreMultiplier();
+            int addedScore = (int) (score * scorer.scoreMultiplier);
+            scorer.destructionScore += addedScore;
+            info.AddInfo("Ran over hole  +" + addedScore.ToString() + (scorer.isStreakSpeed? ("  +x" + scoreMultiplierIncrease.ToString()) : ""));
             Debug.Log(this.name + " Ran over hole  +" + addedScore.ToString() + "  +x" + scoreMultiplierIncrease.ToString());
         }
     }

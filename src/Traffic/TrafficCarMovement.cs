@@ -98,18 +98,18 @@ public class TrafficCarMovement : MonoBehaviour
 
     void FixedUpdate()
     {
-        Vector3 currentPositon = rb.position;
+        Vector3 currentPosition = rb.position;
         float destinationLaneX = TrafficSpawner.laneXpos[currentLane - 1];
 
         // change lane
-        if (currentPositon.x > destinationLaneX + 0.1f || currentPositon.x < destinationLaneX - 0.1f)
+        if (currentPosition.x > destinationLaneX + 0.1f || currentPosition.x < destinationLaneX - 0.1f)
         {
-            if (currentPositon.x < destinationLaneX - 1f)
+            if (currentPosition.x < destinationLaneX - 1f)
             {
                 TurnOnBlinkers(direction);
                 TurnOffBlinkers(!direction);
             }
-            else if (currentPositon.x > destinationLaneX + 1f)
+            else if (currentPosition.x > destinationLaneX + 1f)
             {
                 TurnOnBlinkers(!direction);
                 TurnOffBlinkers(direction);
@@ -120,8 +120,8 @@ public class TrafficCarMovement : MonoBehaviour
                 TurnOffBlinkers(false);
             }
 
-            Vector3 laneDirection = (new Vector3(destinationLaneX, currentPositon.y, currentPositon.z) - currentPositon).normalized;
-            float force = Mathf.Clamp(Mathf.Abs(destinationLaneX - currentPositon.x) * 100f, 0, laneChangeSpeed);
+            Vector3 laneDirection = (new Vector3(destinationLaneX, currentPosition.y, currentPosition.z) - currentPosition).normalized;
+            float force = Mathf.Clamp(Mathf.Abs(destinationLaneX - currentPosition.x) * 100f, 0, laneChangeSpeed);
             rb.AddForce(laneDirection * force * Time.fixedDeltaTime, ForceMode.Acceleration);
         }
         else
@@ -138,7 +138,7 @@ public class TrafficCarMovement : MonoBehaviour
     bool TrafficRaycast(Transform rayPosition)
     {
         bool hitTraffic = false;
-        bool forward = false;
+        bool braking = false;
         RaycastHit hit;
         Vector3 rayDirection = transform.forward;
         if (rayPosition == null)
@@ -162,7 +162,7 @@ public class TrafficCarMovement : MonoBehaviour
                             if (direction ? rb.velocity.z > 0f : rb.velocity.z < 0f)
                             {
                                 rb.AddForce(-transform.forward * 500 * Time.deltaTime, ForceMode.Acceleration);
-                                forward = true;
+                                braking = true;
                             }
                         }
                     }
@@ -185,7 +185,7 @@ public class TrafficCarMovement : MonoBehaviour
                 if (playerRb != null && rb.velocity.z > playerRb.velocity.z && rb.velocity.z < 0)
                 {
                     rb.AddForce(-transform.forward * 500 * Time.deltaTime, ForceMode.Acceleration);
-                    forward = true;
+                    braking = true;
                 }
             }
             // car back front
@@ -198,7 +198,7 @@ public class TrafficCarMovement : MonoBehaviour
                 if (downCarRb != null && rb.velocity.z > downCarRb.velocity.z && rb.velocity.z > 0.1f)
                 {
                     rb.AddForce(-transform.forward * 500 * Time.deltaTime, ForceMode.Acceleration);
-                    forward = true;
+                    braking = true;
                 }
             }
             else if (hit.collider.gameObject.CompareTag("Obstacle"))
@@ -211,12 +211,12 @@ public class TrafficCarMovement : MonoBehaviour
                 if (direction ? rb.velocity.z > 0f : rb.velocity.z < 0f)
                 {
                     rb.AddForce(-transform.forward * 500 * Time.deltaTime, ForceMode.Acceleration);
-                    forward = true;
+                    braking = true;
                 }
             }
         }
 
-        if(forward)
+        if(braking)
         {
             TurnOnBrakeLights();
         }

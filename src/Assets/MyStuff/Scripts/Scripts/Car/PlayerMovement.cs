@@ -102,7 +102,7 @@ public class PlayerMovement : MonoBehaviour
 
         if (horizontal != 0f)
         {
-            rb.AddForce(new Vector3((float)horizontal * Mathf.Clamp(Mathf.Abs(rb.velocity.z), 0, 100) * 1f * handling * handlingAcceleration * Time.fixedDeltaTime, 0, 0), ForceMode.VelocityChange);
+            rb.AddForce(new Vector3(horizontal * Mathf.Clamp(Mathf.Abs(rb.velocity.z), 0, 100) * 1f * handling * handlingAcceleration * Time.fixedDeltaTime, 0, 0), ForceMode.VelocityChange);
         } 
         else
         {

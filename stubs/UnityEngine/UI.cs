@@ -36,19 +36,6 @@ namespace UnityEngine.UI
     {
         public Events.UnityEvent onClick = new Events.UnityEvent();
     }
-
-    // PlayerMovement imports its members statically and uses none of them.
-    public class GridLayoutGroup : Behaviour
-    {
-    }
-}
-
-namespace UnityEngine.TextCore.Text
-{
-    // Tilter imports this namespace and uses nothing from it.
-    public class TextAsset
-    {
-    }
 }
 
 namespace TMPro

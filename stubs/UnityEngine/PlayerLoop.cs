@@ -159,6 +159,9 @@ namespace UnityEngine
     {
         public static bool hasQuit { get; private set; }
 
+        // The folder the game keeps its data in: here, the working directory the host starts in.
+        public static string persistentDataPath = System.IO.Directory.GetCurrentDirectory();
+
         public static void Quit()
         {
             PlayerLoop.SendToAll("OnApplicationQuit");

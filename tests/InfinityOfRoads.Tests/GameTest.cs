@@ -6,14 +6,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts the game as example/ does, with gameData.json in a temporary folder and the scripts' statics reset.
+// Each test starts the game as example/ does, with its data folder a temporary one and the scripts' statics reset.
 public abstract class GameTest : IDisposable
 {
     private readonly string folder = Directory.CreateTempSubdirectory().FullName;
 
     protected GameTest()
     {
-        GameDataSaver.jsonPath = Path.Combine(folder, "gameData.json");
+        Application.persistentDataPath = folder;
         GameDataSaver.gameData = new GameData();
         GameDataSaver.jsonRead = false;
         Wallet.ResetMoney();
@@ -47,7 +47,9 @@ public abstract class GameTest : IDisposable
 
     protected static string Screen => Program.Screen();
 
-    protected GameData Saved => JsonUtility.FromJson<GameData>(File.ReadAllText(GameDataSaver.jsonPath));
+    protected GameData Saved => JsonUtility.FromJson<GameData>(File.ReadAllText(SavePath));
+
+    protected static string SavePath => Path.Combine(Application.persistentDataPath, GameDataSaver.jsonPath);
 
     protected static T Find<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>()[0];
 

@@ -20,10 +20,10 @@ public class MenuTests : GameTest
         Assert.Contains("panels: Wallet, Settings", Screen);
         Run("click Back");
         Assert.Contains("panels: Wallet, Menu1", Screen);
-        Assert.False(File.Exists(GameDataSaver.jsonPath));
+        Assert.False(File.Exists(SavePath));
         Run("press Cancel");
         Assert.True(Application.hasQuit);
-        Assert.True(File.Exists(GameDataSaver.jsonPath));
+        Assert.True(File.Exists(SavePath));
     }
 
     [Fact]

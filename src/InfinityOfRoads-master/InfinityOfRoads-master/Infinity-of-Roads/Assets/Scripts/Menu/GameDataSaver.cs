@@ -72,14 +72,15 @@ public class GameDataSaver : MonoBehaviour
     public static void SaveToJson()
     {
         string jsonData = JsonUtility.ToJson(gameData, true); // The 'true' parameter makes the JSON formatted for readability
-        File.WriteAllText(jsonPath, jsonData);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, jsonPath), jsonData);
     }
 
     public static void ReadJson()
     {
-        if (File.Exists(jsonPath))
+        string path = Path.Combine(Application.persistentDataPath, jsonPath);
+        if (File.Exists(path))
         {
-            string jsonData = File.ReadAllText(jsonPath);
+            string jsonData = File.ReadAllText(path);
             gameData = JsonUtility.FromJson<GameData>(jsonData);
         }
     }

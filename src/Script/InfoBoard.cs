@@ -60,10 +60,10 @@ public class InfoBoard : MonoBehaviour
     }
 
     private void RemoveLast(){
+        rmLastInvoked = false;
         for(int i = informations.Length - 1; i >= 0; i--){
             if(informations[i] != null){
                 informations[i] = null;
-                rmLastInvoked = false;
                 break;
             }
         }

@@ -175,6 +175,10 @@ public class RuleTests : GameTest
         info.RemoveAll();
         Run("wait 1");
         Assert.Contains("Message1: \n", Screen.Replace("\r", ""));
+        Run("wait 150");
+        info.AddInfo("m6");
+        Run("wait 160");
+        Assert.Contains("Message1: \n", Screen.Replace("\r", ""));
     }
 
     [Fact]

@@ -105,10 +105,10 @@ public class EngineSound : MonoBehaviour
     }
 
     public void UnPauseAll(){
-        soundOn.Play();
-        soundOff.Play();
-        soundIdle.Play();
-        soundMax.Play();
+        soundOn.UnPause();
+        soundOff.UnPause();
+        soundIdle.UnPause();
+        soundMax.UnPause();
     }
     
     private void SmoothVolumeTransition(float targetVolume){

@@ -6,10 +6,12 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool isPlaying { get; private set; }
+        private bool paused;
 
-        public void Play() => isPlaying = true;
-        public void Pause() => isPlaying = false;
-        public void Stop() => isPlaying = false;
+        public void Play() => (isPlaying, paused) = (true, false);
+        public void Pause() => (isPlaying, paused) = (false, isPlaying || paused);
+        public void UnPause() => (isPlaying, paused) = (isPlaying || paused, false);
+        public void Stop() => (isPlaying, paused) = (false, false);
     }
 
     public static class AudioListener

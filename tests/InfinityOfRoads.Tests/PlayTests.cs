@@ -122,6 +122,9 @@ public class PlayTests : GameTest
         Run("click Play", "wait 1");
         Assert.Contains("panels: GameUI, Tutorial1", Screen);
         Assert.Equal(0f, Time.timeScale);
+        var engine = Player.GetComponent<EngineSound>();
+        engine.UnPauseAll();
+        Assert.False(Get<AudioSource>(engine, "soundOn").isPlaying);
         Run("press Submit");
         Assert.Contains("panels: GameUI, Tutorial2", Screen);
         Run("press Submit", "drive 1 0 100", "press Pause");

@@ -11,6 +11,7 @@ public class TrafficCarMovement : MonoBehaviour
     bool changeLaneInvoked = false;
     bool canChangeLane = true;
     bool canRandomLaneChange = true;
+    bool braking;
 
     [SerializeField] GameObject frontLights;
     [SerializeField] GameObject rearLights;
@@ -55,6 +56,7 @@ public class TrafficCarMovement : MonoBehaviour
         Transform raycaster2 = transform.Find("Raycaster2");
 
         bool traffic = false;
+        braking = false;
 
         if (TrafficRaycast(raycaster1))
         {
@@ -92,8 +94,8 @@ public class TrafficCarMovement : MonoBehaviour
 
     void OnDisable()
     {
-        TurnOnBlinkers(true);
-        TurnOnBlinkers(false);
+        TurnOffBlinkers(true);
+        TurnOffBlinkers(false);
     }
 
     void FixedUpdate()
@@ -138,7 +140,6 @@ public class TrafficCarMovement : MonoBehaviour
     bool TrafficRaycast(Transform rayPosition)
     {
         bool hitTraffic = false;
-        bool braking = false;
         RaycastHit hit;
         Vector3 rayDirection = transform.forward;
         if (rayPosition == null)
@@ -242,9 +243,10 @@ public class TrafficCarMovement : MonoBehaviour
             if (Random.Range(0, 2) == 0 && currentLane < 4)
             {
                 if (LaneChangeRaycast(currentLane + 1))
+                {
                     currentLane++;
-
-                changing = true;
+                    changing = true;
+                }
             }
             else if (currentLane > 1 && LaneChangeRaycast(currentLane - 1))
             {
@@ -257,9 +259,10 @@ public class TrafficCarMovement : MonoBehaviour
             if (currentLane % 2 == 1)
             {
                 if (LaneChangeRaycast(currentLane + 1))
+                {
                     currentLane++;
-
-                changing = true;
+                    changing = true;
+                }
             }
             else if (LaneChangeRaycast(currentLane - 1))
             {

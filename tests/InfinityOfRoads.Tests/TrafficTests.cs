@@ -42,6 +42,16 @@ public class TrafficTests : GameTest
         Assert.True(braked);
         Assert.NotEqual(3, rear.currentLane);
         Assert.True(blinked && dimmed);
+        UnityEngine.Object.Destroy(rear.gameObject);
+        Run("wait 1");
+        Assert.False(Get<Light[]>(rear, "rightBlinkers")[0].enabled || Get<Light[]>(rear, "leftBlinkers")[0].enabled);
+
+        // A slower car ahead seen by the first ray alone still lights the brake lights.
+        Place(Scenes.TrafficCar(), Scenes.Lanes[0] - 1.2f, front.transform.position.z + 10f).GetComponent<TrafficCarMovement>().currentLane = 1;
+        TrafficCarMovement follower = PlaceCar(1, front.transform.position.z);
+        follower.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 30f);
+        Run("wait 1");
+        Assert.True(Get<Light[]>(follower, "brakeLights")[0].enabled);
     }
 
     [Fact]
@@ -61,12 +71,14 @@ public class TrafficTests : GameTest
         StartGame();
         TrafficCarMovement car = PlaceCar(4, 100f), blocked = PlaceCar(1, 150f);
         PlaceCar(2, 160f);
-        Static(typeof(TrafficCarMovement), "changeLaneCooldown", 0f);
         Run("wait 1");
-        Call(car, "ChangeLane");
-        Call(blocked, "ChangeLane");
-        Assert.Equal((3, 1), (car.currentLane, blocked.currentLane));
         LevelController.leftLaneDirection = false;
+        Call(blocked, "ChangeLane");
+        Static(typeof(TrafficCarMovement), "changeLaneCooldown", 0f);
+        Call(car, "ChangeLane");
+        Assert.Equal((3, 1), (car.currentLane, blocked.currentLane));
+        Run("wait 60");
+        Assert.True(Get<bool>(blocked, "canChangeLane"));
         foreach (var (from, to) in new[] { (3, 4), (4, 3), (1, 2) })
         {
             car.currentLane = from;
